@@ -1,0 +1,4 @@
+/// <summary>
+/// Exposes the shared library's explosive crate to the editor.
+/// </summary>
+public class ExplosiveCrate : Level.Implementation.LevelGeometry.ExplosiveCrate {}

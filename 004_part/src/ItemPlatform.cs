@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Exposes the shared library's item platform to the editor.
+/// </summary>
+public class ItemPlatform : Level.Implementation.LevelGeometry.ItemPlatform {}

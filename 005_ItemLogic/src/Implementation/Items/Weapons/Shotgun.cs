@@ -1,0 +1,13 @@
+using ItemLogic.Implementation.Effects;
+using ItemLogic.Implementation.Items.Weapons.Base;
+
+namespace ItemLogic.Implementation.Items.Weapons
+{
+    /// <summary>
+    /// Behaviour is inherited wholly from RaycastBasedWeapon.
+    /// </summary>
+    public class Shotgun : RaycastBasedWeapon
+    {
+        
+    }
+}

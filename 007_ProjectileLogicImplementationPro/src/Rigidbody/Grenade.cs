@@ -1,0 +1,10 @@
+namespace ProjectileLogic.Implementation.Projectiles.Rigidbody
+{
+    /// <summary>
+    /// Behaves exactly like RigidbodyProjectile; its behaviour comes from attached properties.
+    /// </summary>
+    public class Grenade : RigidbodyProjectile
+    {
+        
+    }
+}
