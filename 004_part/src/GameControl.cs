@@ -39,5 +39,7 @@ public class GameControl : MonoBehaviour
 		// The camera is pointed at the player only after a character exists.
 		Facade.Implementation.Facade.Instance.CameraFollowTarget (
 			Facade.Implementation.Facade.Instance.PlayerCharacterInstance.CharacterTransform);
+
+		Facade.Implementation.Facade.Instance.PlayerCharacterInstance.CharacterKilled += InstanceOnCharacterKilled;
 	}	
 }

@@ -33,11 +33,11 @@ public class PlayerControls : MonoBehaviour
 	/// <summary>
 	/// Both fire argument objects are built once and reused on every press and release.
 	/// </summary>
-	private ItemLogic.Interface.EventArguments.IWeaponUsageArgs _defaultWeaponUsageArgsBeginToFire = new ItemLogic.Interface.EventArguments.WeaponUsageArgs (ItemLogic.Interface.EventArguments.FireingState.BeginToFire);
-	private ItemLogic.Interface.EventArguments.IWeaponUsageArgs _defaultWeaponUsageArgsEndFireing = new ItemLogic.Interface.EventArguments.WeaponUsageArgs (ItemLogic.Interface.EventArguments.FireingState.EndFireing);
+	private ItemLogic.Interface.EventArguments.IWeaponUsageArgs _defaultWeaponUsageArgsBeginToFire = new ItemLogic.Interface.EventArguments.WeaponUsageArgs (ItemLogic.Interface.EventArguments.FireingState.BeginFire);
+	private ItemLogic.Interface.EventArguments.IWeaponUsageArgs _defaultWeaponUsageArgsEndFireing = new ItemLogic.Interface.EventArguments.WeaponUsageArgs (ItemLogic.Interface.EventArguments.FireingState.EndFire);
 
-	private CharacterLogic.Interface.JumpArgs jumpArgsBegin = new CharacterLogic.Interface.JumpArgs(CharacterLogic.Interface.JumpArgs.JumpControlStatus.BeginJumping);
-	private CharacterLogic.Interface.JumpArgs jumpArgsEnd = new CharacterLogic.Interface.JumpArgs(CharacterLogic.Interface.JumpArgs.JumpControlStatus.EndJumping);
+	private CharacterLogic.Interface.JumpArgs jumpArgsBegin = new CharacterLogic.Interface.JumpArgs(CharacterLogic.Interface.JumpArgs.JumpControlStatus.Begin);
+	private CharacterLogic.Interface.JumpArgs jumpArgsEnd = new CharacterLogic.Interface.JumpArgs(CharacterLogic.Interface.JumpArgs.JumpControlStatus.End);
 
 	/// <summary>
 	/// Remembers per axis name whether that axis was last seen pressed, so an analogue axis can

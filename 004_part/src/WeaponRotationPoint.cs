@@ -18,14 +18,14 @@ public class WeaponRotationPoint : MonoBehaviour
 	void OnDestroy()
 	{
 		Facade.Implementation.Facade.Instance.UnSubscribeFromEvent<WeaponActivatedEventArgs> ("WeaponActivated", WeaponActivatedEventHandler);
-		Facade.Implementation.Facade.Instance.UnSubscribeFromEvent<WeaponDeactivatedEventArgs> ("WeaponDeactivated", WeaponDeactivatedEventHandler);
+		Facade.Implementation.Facade.Instance.UnSubscribeFromEvent<WeaponDeactivatedEventArgs> ("WeaponDeActivated", WeaponDeactivatedEventHandler);
 	}
 	
 	void Start ()
 	{
 		// Subscriptions made here are released in OnDestroy with the same handlers.
 		Facade.Implementation.Facade.Instance.SubscribeToEvent<WeaponActivatedEventArgs> ("WeaponActivated", WeaponActivatedEventHandler);
-		Facade.Implementation.Facade.Instance.SubscribeToEvent<WeaponDeactivatedEventArgs> ("WeaponDeactivated", WeaponDeactivatedEventHandler);
+		Facade.Implementation.Facade.Instance.SubscribeToEvent<WeaponDeactivatedEventArgs> ("WeaponDeActivated", WeaponDeactivatedEventHandler);
 	}
 
 	void WeaponActivatedEventHandler (WeaponActivatedEventArgs e)

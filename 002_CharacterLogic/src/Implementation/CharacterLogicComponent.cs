@@ -5,7 +5,6 @@ using Communication.Implementation.Communication;
 using Communication.Interface;
 using UnityAdapter;
 using UnityAdapter.Args;
-using UnityAdapter.Implementation.Communication;
 using UnityEngine;
 
 namespace CharacterLogic.Implementation

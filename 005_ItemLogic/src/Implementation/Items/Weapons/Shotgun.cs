@@ -1,4 +1,3 @@
-using ItemLogic.Implementation.Effects;
 using ItemLogic.Implementation.Items.Weapons.Base;
 
 namespace ItemLogic.Implementation.Items.Weapons

@@ -582,14 +582,14 @@ namespace ItemLogic.Implementation.Items.Weapons.Base
 
             // The empty sound plays only on the press. Firing is still tried afterwards, and
             // FireProjectile returns early when there is no ammo.
-            if (this.RequiresAmmo && this.Ammo <= 0 && weaponArgs.State == FireingState.StartFire)
+            if (this.RequiresAmmo && this.Ammo <= 0 && weaponArgs.State == FireingState.BeginFire)
             {
                 // Play a sound to indicate that the gun is out of ammo
                 this.PlayDepletedSound();
             }
 
             // ==> Single fire weapon or semi auto fire weapon
-            if (this.Mode == WeaponFireingMode.SingleFire && weaponArgs.State == FireingState.StartFire)
+            if (this.Mode == WeaponFireingMode.SingleFire && weaponArgs.State == FireingState.BeginFire)
             {
                 // A press while the recovery timer runs is dropped, not queued.
                 if (this.WeaponReadyToFire)
@@ -597,7 +597,7 @@ namespace ItemLogic.Implementation.Items.Weapons.Base
                     this.FireProjectile();
                 }
             }
-            else if (this.Mode == WeaponFireingMode.AutoFire && weaponArgs.State == FireingState.StartFire)
+            else if (this.Mode == WeaponFireingMode.AutoFire && weaponArgs.State == FireingState.BeginFire)
             {
                 // The first shot fires on press when ready. The repeats begin one delay later, so
                 // shots stay evenly spaced.

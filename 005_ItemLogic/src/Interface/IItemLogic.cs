@@ -1,0 +1,9 @@
+namespace ItemLogic.Interface
+{
+    /// <summary>
+    /// The item module; its weapon calls are in IWeaponControls.
+    /// </summary>
+    public interface IItemLogic
+    {
+    }
+}
