@@ -8,10 +8,6 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60;
 
-        public float nearClipPlane { get; set; } = 0.3f;
-
-        public float farClipPlane { get; set; } = 1000;
-
         /// <summary>The enabled camera tagged "MainCamera", else the first enabled camera.</summary>
         public static Camera main
         {
@@ -41,7 +37,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 p)
         {
-            Vector3 near = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
+            Vector3 near = ScreenToWorldPoint(new Vector3(p.x, p.y, 0.3f));
             return new Ray(near, near - transform.position);
         }
     }

@@ -28,19 +28,11 @@ namespace UnityEngine
             set => go.tag = value;
         }
 
-        public bool CompareTag(string tag) => go.tag == tag;
-
         public Component GetComponent(Type type) => go.GetComponent(type);
 
         public T GetComponent<T>() => go.GetComponent<T>();
 
-        public Component[] GetComponents(Type type) => go.GetComponents(type);
-
         public T[] GetComponents<T>() => go.GetComponents<T>();
-
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
         public void SendMessage(string methodName) => go.SendMessage(methodName);
 

@@ -97,10 +97,6 @@ namespace UnityEngine
             }
         }
 
-        public GameObject gameObject => this;
-
-        public bool CompareTag(string tag) => this.tag == tag;
-
         #endregion
 
         #region Activation
@@ -177,19 +173,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
-        public Component[] GetComponents(Type type)
-        {
-            var list = new List<Component>();
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
-        }
-
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
@@ -199,22 +182,6 @@ namespace UnityEngine
                 {
                     list.Add(t);
                 }
-            }
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default;
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            foreach (GameObject g in Subtree(!includeInactive))
-            {
-                list.AddRange(g.GetComponents<T>());
             }
             return list.ToArray();
         }

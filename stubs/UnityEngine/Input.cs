@@ -90,11 +90,7 @@ namespace UnityEngine
 
         public static bool GetButtonUp(string buttonName) => buttons.TryGetValue(buttonName, out Button b) && b.Up;
 
-        public static bool GetMouseButton(int button) => GetButton("mouse " + button);
-
         public static bool GetMouseButtonDown(int button) => GetButtonDown("mouse " + button);
-
-        public static bool GetMouseButtonUp(int button) => GetButtonUp("mouse " + button);
 
         #endregion
     }

@@ -35,9 +35,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) =>
             Player.invokes.RemoveAll(i => i.Target == this && i.Method == methodName);
 
-        public bool IsInvoking(string methodName) =>
-            Player.invokes.Exists(i => i.Target == this && i.Method == methodName);
-
         #endregion
 
         #region Coroutines
@@ -60,28 +57,7 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.Done = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Player.coroutines)
-            {
-                if (co.Owner == this)
-                {
-                    co.Done = true;
-                }
-            }
-        }
-
         #endregion
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     internal sealed class Invocation

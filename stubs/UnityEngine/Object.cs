@@ -73,8 +73,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj) => DestroyNow(obj);
-
         internal static void DestroyNow(Object obj)
         {
             if (IsNull(obj))

@@ -11,9 +11,7 @@ namespace UnityEngine
 
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
-        private Vector3 localPos;
         private Quaternion localRot = Quaternion.identity;
-        private Vector3 localScl = Vector3.one;
 
         internal Transform()
         {
@@ -27,12 +25,10 @@ namespace UnityEngine
         public Transform parent
         {
             get => parentT;
-            set => SetParent(value, true);
+            set => SetParent(value);
         }
 
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
-
-        public void SetParent(Transform newParent, bool worldPositionStays)
+        private void SetParent(Transform newParent)
         {
             if (IsNull(newParent))
             {
@@ -52,12 +48,9 @@ namespace UnityEngine
             DetachFromParent();
             parentT = newParent;
             newParent?.children.Add(this);
-            if (worldPositionStays)
-            {
-                position = p;
-                rotation = r;
-                localScale = newParent == null ? s : Divide(s, newParent.lossyScale);
-            }
+            position = p;
+            rotation = r;
+            localScale = newParent == null ? s : Divide(s, newParent.lossyScale);
             Player.ActivationChanged(go, was);
         }
 
@@ -67,37 +60,9 @@ namespace UnityEngine
             parentT = null;
         }
 
-        public Transform root => parentT == null ? this : parentT.root;
-
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
-
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                t = t.children.Find(c => c.name == part);
-                if (t == null)
-                {
-                    return null;
-                }
-            }
-            return t;
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentT)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
@@ -105,11 +70,7 @@ namespace UnityEngine
 
         #region Local and world values
 
-        public Vector3 localPosition
-        {
-            get => localPos;
-            set => localPos = value;
-        }
+        public Vector3 localPosition { get; set; }
 
         public Quaternion localRotation
         {
@@ -117,11 +78,7 @@ namespace UnityEngine
             set => localRot = value.Unit();
         }
 
-        public Vector3 localScale
-        {
-            get => localScl;
-            set => localScl = value;
-        }
+        public Vector3 localScale { get; set; } = Vector3.one;
 
         public Vector3 localEulerAngles
         {
@@ -131,8 +88,8 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => parentT == null ? localPos : parentT.TransformPoint(localPos);
-            set => localPos = parentT == null ? value : parentT.InverseTransformPoint(value);
+            get => parentT == null ? localPosition : parentT.TransformPoint(localPosition);
+            set => localPosition = parentT == null ? value : parentT.InverseTransformPoint(value);
         }
 
         public Quaternion rotation
@@ -148,25 +105,13 @@ namespace UnityEngine
         }
 
         /// <summary>World scale, ignoring rotation between the levels.</summary>
-        public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
+        public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 
-        public Vector3 forward
-        {
-            get => rotation * Vector3.forward;
-            set => rotation = Quaternion.LookRotation(value);
-        }
+        public Vector3 forward => rotation * Vector3.forward;
 
-        public Vector3 up
-        {
-            get => rotation * Vector3.up;
-            set => rotation = Quaternion.FromToRotation(Vector3.up, value);
-        }
+        public Vector3 up => rotation * Vector3.up;
 
-        public Vector3 right
-        {
-            get => rotation * Vector3.right;
-            set => rotation = Quaternion.FromToRotation(Vector3.right, value);
-        }
+        public Vector3 right => rotation * Vector3.right;
 
         #endregion
 
@@ -174,7 +119,7 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            Vector3 local = localPos + localRot * Vector3.Scale(localScl, p);
+            Vector3 local = localPosition + localRot * Vector3.Scale(localScale, p);
             return parentT == null ? local : parentT.TransformPoint(local);
         }
 
@@ -183,14 +128,10 @@ namespace UnityEngine
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 inParent = parentT == null ? p : parentT.InverseTransformPoint(p);
-            return Divide(Quaternion.Inverse(localRot) * (inParent - localPos), localScl);
+            return Divide(Quaternion.Inverse(localRot) * (inParent - localPosition), localScale);
         }
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
-        public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
-
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         private static Vector3 Divide(Vector3 a, Vector3 b) =>
             new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
@@ -198,9 +139,6 @@ namespace UnityEngine
         #endregion
 
         #region Movement
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -215,21 +153,14 @@ namespace UnityEngine
             }
         }
 
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) =>
-            Rotate(new Vector3(x, y, z), relativeTo);
+        public void LookAt(Transform target) => LookAt(target.position);
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void LookAt(Vector3 worldPosition)
         {
             Vector3 d = worldPosition - position;
             if (d.sqrMagnitude > 1e-12f)
             {
-                rotation = Quaternion.LookRotation(d, worldUp);
+                rotation = Quaternion.LookRotation(d);
             }
         }
 
