@@ -73,7 +73,31 @@ namespace UnityEngine
             }
         }
 
-        internal static void DestroyNow(Object obj)
+        /// <summary>
+        /// Destroys several hierarchies as one (a scene unload): every OnDestroy runs while all of
+        /// them still exist.
+        /// </summary>
+        internal static void DestroyAll(List<GameObject> roots)
+        {
+            roots.ForEach(SendOnDestroy);
+            roots.ForEach(root => DestroyNow(root, false));
+        }
+
+        private static void SendOnDestroy(GameObject go)
+        {
+            foreach (GameObject g in go.Subtree(false))
+            {
+                foreach (Component c in g.components.ToArray())
+                {
+                    if (c is MonoBehaviour mb && mb.awoken)
+                    {
+                        Messages.Send(mb, "OnDestroy", null);
+                    }
+                }
+            }
+        }
+
+        internal static void DestroyNow(Object obj, bool sendOnDestroy = true)
         {
             if (IsNull(obj))
             {
@@ -82,15 +106,9 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 List<GameObject> tree = go.Subtree(false);
-                foreach (GameObject g in tree)
+                if (sendOnDestroy)
                 {
-                    foreach (Component c in g.components.ToArray())
-                    {
-                        if (c is MonoBehaviour mb && mb.awoken)
-                        {
-                            Messages.Send(mb, "OnDestroy", null);
-                        }
-                    }
+                    SendOnDestroy(go);
                 }
                 go.transform.DetachFromParent();
                 foreach (GameObject g in tree)

@@ -90,13 +90,7 @@ namespace UnityEngine
         {
             inFrame = false;
             building = false;
-            foreach (GameObject go in gameObjects.ToArray())
-            {
-                if (go.transform.parentT == null)
-                {
-                    Object.DestroyNow(go);
-                }
-            }
+            Object.DestroyAll(gameObjects.FindAll(go => go.transform.parentT == null));
             gameObjects.Clear();
             invokes.Clear();
             coroutines.Clear();
@@ -148,13 +142,7 @@ namespace UnityEngine
 
         private static void LoadLevelNow(int index)
         {
-            foreach (GameObject go in gameObjects.ToArray())
-            {
-                if (!go.isDestroyed && go.transform.parentT == null && !go.IsAsset)
-                {
-                    Object.DestroyNow(go);
-                }
-            }
+            Object.DestroyAll(gameObjects.FindAll(go => !go.isDestroyed && go.transform.parentT == null && !go.IsAsset));
             mouseOver = null;
             Application.loadedLevel = index;
             Application.loadedLevelName = scenes[index].Key;
