@@ -94,7 +94,7 @@ namespace UnityEngine
                 return false;
             }
             Vector3 dir = direction.normalized;
-            float best = maxDistance;
+            float best = maxDistance + 1e-4f; // a surface at maxDistance counts despite float rounding
             foreach (Collider c in PhysicsWorld.Colliders())
             {
                 if (!InMask(c, layerMask))

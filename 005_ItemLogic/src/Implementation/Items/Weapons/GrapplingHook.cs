@@ -31,7 +31,7 @@ namespace ItemLogic.Implementation.Items.Weapons
         /// Written every frame by Update and consumed at most once per 0.1 s tick by
         /// UpdateRopeLength, then reset.
         /// </summary>
-        private RopeStatus _wantedRopeUpdateStatus;
+        private RopeStatus _wantedRopeUpdateStatus = RopeStatus.DoNothing;
 
         public void ElongateRope()
         {
