@@ -15,8 +15,6 @@ public class iTween : MonoBehaviour
     public enum EaseType
     {
         easeInQuad,
-        easeOutQuad,
-        easeInOutQuad,
         easeInExpo,
         easeOutExpo,
         easeInOutSine,
@@ -135,8 +133,6 @@ public class iTween : MonoBehaviour
         switch (ease)
         {
             case EaseType.easeInQuad: return t * t;
-            case EaseType.easeOutQuad: return t * (2f - t);
-            case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
             case EaseType.easeInExpo: return t <= 0f ? 0f : (float)Math.Pow(2, 10 * (t - 1));
             case EaseType.easeOutExpo: return 1f - (float)Math.Pow(2, -10 * t);
             case EaseType.easeInOutSine: return (1f - (float)Math.Cos(Math.PI * t)) / 2f;
