@@ -10,30 +10,20 @@ namespace Inventory.ItemTypes
     {
         #region Properties
 
-        bool Consumable { get; }
-
         GameObject GameObjectReference { get; }
 
         string ItemName { get; }
-
-        IItem PrefabReference { get; }
-
-        bool ShowInInventory { get; }
 
         /// <summary>
         /// <c>true</c> if the inventory keeps several items of this name.
         /// </summary>
         bool StackAble { get; }
 
-        bool UseAble { get; }
-
         #endregion
 
         #region Methods
 
         void OnItemAddedToInventory();
-
-        void OnItemRemovedFromInventory();
 
         void UseItem(IItemUsageArgs args);
 

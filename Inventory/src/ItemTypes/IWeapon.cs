@@ -1,5 +1,3 @@
-using ZeroTypes.Enums;
-
 namespace Inventory.ItemTypes
 {
     /// <summary>
@@ -11,10 +9,6 @@ namespace Inventory.ItemTypes
 
         int Ammo { get; }
 
-        WeaponFireingMode Mode { get; set; }
-
-        float Recoil { get; }
-
         bool RequiresAmmo { get; }
 
         #endregion
@@ -22,10 +16,6 @@ namespace Inventory.ItemTypes
         #region Methods
 
         void AddAmmo(int amount);
-
-        void CycleFireingMode();
-
-        void RemoveAmmo(int amount);
 
         /// <summary>
         /// Makes this the active weapon.
