@@ -12,11 +12,9 @@ namespace PrefabCache
         #region Events
 
         /// <summary>
-        /// Raised by DeactivatePrefab before the object is deactivated. The handler's parameter is
-        /// the editor-facing global ReusablePrefab, the type the handlers in the game's parts are
-        /// written against (one assembly: that global name wins inside their namespaces).
+        /// Raised by DeactivatePrefab before the object is deactivated.
         /// </summary>
-        public event Action<global::ReusablePrefab> PrefabDeactivated;
+        public event Action<ReusablePrefab> PrefabDeactivated;
 
         #endregion
 
@@ -37,7 +35,7 @@ namespace PrefabCache
         {
             if (PrefabDeactivated != null)
             {
-                PrefabDeactivated(this as global::ReusablePrefab);
+                PrefabDeactivated(this);
             }
 
             gameObject.SetActive(false);

@@ -51,7 +51,7 @@ namespace Game.Tests
             return body;
         }
 
-        internal static int Health => Character.CharacterTransform.GetComponent<HealthProperty>().Health;
+        internal static int Health => Character.CharacterTransform.GetComponent<DamageSystem.Base.HealthProperty>().Health;
 
         [Fact]
         public void Door_OpensOnlyForThePlayerHoldingItsKey()
@@ -111,7 +111,7 @@ namespace Game.Tests
             var crate = Piece<ExplosiveCrate>(new Vector3(8, 1, 0), new Vector3(1, 2, 1), "CfgExplosionDamage", 40,
                 "CfgExplosionRadius", 5f, "CfgExplosionAffectedLayers", (LayerMask)(1 << Scenes.PlayerLayer),
                 "CfgExplosionEffect", effect);
-            var crateHealth = crate.GetComponent<HealthProperty>();
+            var crateHealth = crate.GetComponent<DamageSystem.Base.HealthProperty>();
             crateHealth.Health = 10;
             PickUp<Thompson>();
 

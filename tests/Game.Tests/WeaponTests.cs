@@ -24,7 +24,7 @@ namespace Game.Tests
         private static T[] Spawned<T>(string prefab) where T : Component =>
             Object.FindObjectsOfType<T>().Where(x => x.name == prefab + "(Clone)").ToArray();
 
-        private static int Health(Component c) => c.GetComponent<HealthProperty>().Health;
+        private static int Health(Component c) => c.GetComponent<DamageSystem.Base.HealthProperty>().Health;
 
         private static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.05f) =>
             Assert.True(Vector3.Distance(expected, actual) < tolerance, $"{expected} != {actual}");
@@ -220,7 +220,7 @@ namespace Game.Tests
         {
             Level();
             var launcher = Object.FindObjectOfType<GrenadeLauncherItem>();
-            var grenade = Get<ReusablePrefab>(launcher, "CfgProjectilePrefab").gameObject;
+            var grenade = Get<PrefabCache.ReusablePrefab>(launcher, "CfgProjectilePrefab").gameObject;
             Scenes.Set(grenade.AddComponent<EffectOnImpact>(), "CfgImpactEffect", Scenes.Prefab("Sparks").AddComponent<ReusablePrefab>());
             Scenes.Set(grenade.AddComponent<EffectOnDeath>(), "CfgDestructionEffect", Scenes.Prefab("Smoke").AddComponent<ReusablePrefab>());
             var target = Target(new Vector3(3.5f, 1.5f, 0));
@@ -238,6 +238,34 @@ namespace Game.Tests
             Assert.True(Shake.x > 0.5f);
             Assert.Equal(3f, Assert.Single(Spawned<ReusablePrefab>("Sparks")).transform.position.x, 2);
             Assert.Single(Spawned<ReusablePrefab>("Smoke"));
+        }
+
+        [Fact]
+        public void GrenadeLauncher_GrenadeTrailPlaysInFlight_AndStaysBehindStoppedWhereItExplodes()
+        {
+            Level();
+            var launcher = Object.FindObjectOfType<GrenadeLauncherItem>();
+            var trailPrefab = Scenes.Prefab("Trail").AddComponent<ReusableParticleSystem>();
+            Scenes.Set(Get<PrefabCache.ReusablePrefab>(launcher, "CfgProjectilePrefab"), "ParticleSystems",
+                new PrefabCache.ReusablePrefab[] { trailPrefab });
+            Target(new Vector3(3.5f, 1.5f, 0));
+            PickUp<GrenadeLauncherItem>();
+            StandAt(0);
+
+            Press("Fire1");
+            var grenade = Assert.Single(Object.FindObjectsOfType<Grenade>());
+            var trail = Assert.Single(Spawned<ReusableParticleSystem>("Trail"));
+            Player.RunFrames(5);
+            Assert.True(trail.GetComponent<ParticleSystem>().isPlaying);
+            Near(grenade.transform.position, trail.transform.position);
+            Assert.True(grenade.transform.position.x > 0.5f);
+
+            Player.RunSeconds(0.5f);
+            Assert.Empty(Object.FindObjectsOfType<Grenade>());
+            Assert.False(trail.GetComponent<ParticleSystem>().isPlaying);
+            Assert.Null(trail.transform.parent);
+            Near(grenade.transform.position, trail.transform.position);
+            Assert.InRange(grenade.transform.position.x, 2.5f, 3.5f);
         }
 
         [Fact]
