@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public float pitch { get; set; } = 1;
 
-        public float volume { get; set; } = 1;
-
         public bool isPlaying => looping || Time.time < playEnd - 1e-4 || Time.time < oneShotEnd - 1e-4;
 
         private double EndOf(AudioClip c) => Time.time + (pitch == 0 ? double.PositiveInfinity : c.length / Math.Abs(pitch));

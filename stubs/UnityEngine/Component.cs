@@ -33,15 +33,6 @@ namespace UnityEngine
         public T GetComponent<T>() => go.GetComponent<T>();
 
         public T[] GetComponents<T>() => go.GetComponents<T>();
-
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
-
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) =>
-            go.SendMessage(methodName, value, options);
     }
 
     /// <summary>A component that can be enabled or disabled.</summary>

@@ -190,15 +190,10 @@ namespace UnityEngine
 
         #region Messages
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
 
-        public void SendMessage(string methodName, object value) =>
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        /// <summary>Calls the method on every MonoBehaviour of this object.</summary>
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        /// <summary>Calls the method on every MonoBehaviour of this object; logs an error when none has it.</summary>
+        public void SendMessage(string methodName, object value)
         {
             bool received = false;
             foreach (Component c in components.ToArray())
@@ -208,7 +203,7 @@ namespace UnityEngine
                     received |= Messages.Send(mb, methodName, value);
                 }
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }

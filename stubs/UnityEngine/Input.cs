@@ -84,8 +84,6 @@ namespace UnityEngine
 
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
-        public static bool GetButton(string buttonName) => buttons.TryGetValue(buttonName, out Button b) && b.Pressed;
-
         public static bool GetButtonDown(string buttonName) => buttons.TryGetValue(buttonName, out Button b) && b.Down;
 
         public static bool GetButtonUp(string buttonName) => buttons.TryGetValue(buttonName, out Button b) && b.Up;

@@ -5,8 +5,6 @@ namespace UnityEngine
     public struct JointSpring
     {
         public float spring;
-        public float damper;
-        public float targetPosition;
     }
 
     /// <summary>A joint to another body; the stand-in does not simulate it.</summary>

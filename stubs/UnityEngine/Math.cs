@@ -137,8 +137,6 @@ namespace UnityEngine
             return n < 1e-12 ? identity : new Quaternion((float)(x / n), (float)(y / n), (float)(z / n), (float)(w / n));
         }
 
-        public Vector3 eulerAngles => ToEuler(this);
-
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 a = axis.normalized;
@@ -156,42 +154,6 @@ namespace UnityEngine
             AngleAxis(ey, Vector3.up) * AngleAxis(ex, Vector3.right) * AngleAxis(ez, Vector3.forward);
 
         public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-
-        private static Vector3 ToEuler(Quaternion q)
-        {
-            q = q.Unit();
-            float r02 = 2 * (q.x * q.z + q.w * q.y);
-            float r10 = 2 * (q.x * q.y + q.w * q.z);
-            float r11 = 1 - 2 * (q.x * q.x + q.z * q.z);
-            float r12 = 2 * (q.y * q.z - q.w * q.x);
-            float r22 = 1 - 2 * (q.x * q.x + q.y * q.y);
-            float ex = (float)Math.Asin(Mathf.Clamp(-r12, -1, 1));
-            float ey;
-            float ez;
-            if (Math.Abs(r12) < 0.99999f)
-            {
-                ey = (float)Math.Atan2(r02, r22);
-                ez = (float)Math.Atan2(r10, r11);
-            }
-            else
-            {
-                float r00 = 1 - 2 * (q.y * q.y + q.z * q.z);
-                float r20 = 2 * (q.x * q.z - q.w * q.y);
-                ey = (float)Math.Atan2(-r20, r00);
-                ez = 0;
-            }
-            return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-        }
-
-        private static float Wrap(float a)
-        {
-            a %= 360;
-            if (a < 0)
-            {
-                a += 360;
-            }
-            return a >= 359.9999f ? 0 : a;
-        }
 
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
@@ -370,8 +332,6 @@ namespace UnityEngine
         /// <summary>Max exclusive (returns min when max &lt;= min).</summary>
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 
-        public static float value => (float)rng.NextDouble();
-
         public static Vector3 onUnitSphere
         {
             get
@@ -382,9 +342,6 @@ namespace UnityEngine
                 return new Vector3(r * (float)Math.Cos(a), r * (float)Math.Sin(a), z);
             }
         }
-
-        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(value, 1.0 / 3);
-
     }
 
     #endregion
@@ -450,8 +407,6 @@ namespace UnityEngine
             get => dir;
             set => dir = value.normalized;
         }
-
-        public Vector3 GetPoint(float distance) => origin + dir * distance;
     }
 
     #endregion

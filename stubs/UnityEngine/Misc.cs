@@ -168,13 +168,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Whether SendMessage logs an error when nothing receives it.</summary>
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
-    }
-
     /// <summary>The frame a rotation is given in.</summary>
     public enum Space
     {

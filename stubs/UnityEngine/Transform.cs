@@ -60,10 +60,6 @@ namespace UnityEngine
             parentT = null;
         }
 
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
-
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         #endregion
@@ -80,12 +76,6 @@ namespace UnityEngine
 
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Vector3 localEulerAngles
-        {
-            get => localRot.eulerAngles;
-            set => localRot = Quaternion.Euler(value);
-        }
-
         public Vector3 position
         {
             get => parentT == null ? localPosition : parentT.TransformPoint(localPosition);
@@ -96,12 +86,6 @@ namespace UnityEngine
         {
             get => parentT == null ? localRot : parentT.rotation * localRot;
             set => localRot = parentT == null ? value.Unit() : Quaternion.Inverse(parentT.rotation) * value;
-        }
-
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
         }
 
         /// <summary>World scale, ignoring rotation between the levels.</summary>
@@ -150,17 +134,6 @@ namespace UnityEngine
             else
             {
                 rotation = q * rotation;
-            }
-        }
-
-        public void LookAt(Transform target) => LookAt(target.position);
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 d = worldPosition - position;
-            if (d.sqrMagnitude > 1e-12f)
-            {
-                rotation = Quaternion.LookRotation(d);
             }
         }
 

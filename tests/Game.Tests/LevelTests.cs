@@ -63,8 +63,14 @@ namespace Game.Tests
                 "CfgDoubleDoorPart2", right, "CfgNeededItemName", "RedKey", "CfgOpenDoorAnimationTime", 0.5f,
                 "CfgUnlockParticles", particles);
             Piece<Key>(new Vector3(-8, 1, 0), Vector3.one, "CfgItemName", "RedKey");
+            Piece<Key>(new Vector3(-12, 1, 0), Vector3.one, "CfgItemName", "BlueKey");
 
             MoveTo(-4);
+            Assert.True(doorLock.activeSelf);
+            MoveTo(-12);
+            Assert.NotNull(Game.GetItem("BlueKey"));
+            MoveTo(-4);
+            Player.RunSeconds(0.5f);
             Assert.True(doorLock.activeSelf);
             Assert.False(particles.isPlaying);
 

@@ -169,6 +169,7 @@ namespace Game.Tests
             Scenes.Set(shotgun, "CfgWeaponSpread", new Vector3(0, 0.2f, 0));
             var empty = AudioClip.Create("Click", 4410, 1, 44100, false);
             Scenes.Set(shotgun, "CfgAmmoDepletedSound", empty);
+            Scenes.Set(shotgun, "CfgAudioBasePitch", 0.5f);
             Scenes.Set(shotgun, "CfgReusableAudioSourcePrefab", Scenes.Prefab("Audio").AddComponent<UtilityReusableAudioSource>());
             var target = Target(new Vector3(3.5f, 1.5f, 0));
             Player.RunFrames(1);
@@ -194,6 +195,10 @@ namespace Game.Tests
             var audio = Assert.Single(Spawned<UtilityReusableAudioSource>("Audio")).GetComponent<AudioSource>();
             Assert.True(audio.isPlaying);
             Assert.Same(empty, audio.clip);
+            Player.RunSeconds(0.15f);
+            Assert.True(audio.gameObject.activeSelf);
+            Player.RunSeconds(0.1f);
+            Assert.False(audio.gameObject.activeSelf);
         }
 
         [Fact]
@@ -463,7 +468,6 @@ namespace Game.Tests
             Assert.Equal(3, RopeLine.positionCount);
         }
 
-        /// <summary>Fails: GrapplingHook._wantedRopeUpdateStatus starts as RopeStatus.Shorten (enum default).</summary>
         [Fact]
         public void GrapplingHook_WithoutVerticalInput_KeepsRopeLength()
         {

@@ -10,7 +10,7 @@ namespace Utilities.Implementation
     {
         /// <summary>
         /// Plays clip once at a pitch in [basePitch - randomPitch, basePitch + randomPitch] and frees
-        /// this source after the clip's length.
+        /// this source once the clip has played at that pitch.
         /// </summary>
         public void PlayAudioClip(AudioClip clip, float basePitch, float randomPitch)
         {
@@ -21,7 +21,7 @@ namespace Utilities.Implementation
             source.Play();
 
             CancelInvoke("DeactivatePrefab");
-            Invoke("DeactivatePrefab", clip.length);
+            Invoke("DeactivatePrefab", clip.length / Mathf.Abs(source.pitch));
         }
     }
 }
