@@ -25,6 +25,10 @@ public class NewGameSign : MainMenueSign
 	protected override void OnMouseDown ()
 	{
 		base.OnMouseDown ();
-		Application.LoadLevel (this.CfgLevelName);
+		if(!this.loadingLevel)
+		{
+			this.loadingLevel = true;
+			Application.LoadLevel (this.CfgLevelName);
+		}
 	}
 }

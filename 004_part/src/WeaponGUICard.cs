@@ -99,6 +99,13 @@ public class WeaponGUICard : MonoBehaviour
 		}		
 	}
 
+	void OnDestroy ()
+	{
+		// Releases the subscriptions made in Start with the same handlers.
+		Facade.Implementation.Facade.Instance.UnSubscribeFromEvent<WeaponActivatedEventArgs> ("WeaponActivated", OnWeaponActivated);
+		Facade.Implementation.Facade.Instance.UnSubscribeFromEvent<InventoryContentChangedEventArgs>("InventoryContentChanged", OnInventoryContentChanged);
+	}
+
 	void Start ()
 	{
 		sprite = GetComponent<UIFilledSprite>();

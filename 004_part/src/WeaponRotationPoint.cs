@@ -35,7 +35,7 @@ public class WeaponRotationPoint : MonoBehaviour
 		// sits exactly on this point.
 		this._activeWeapon.parent = this.transform;
 		this._activeWeapon.localPosition = Vector3.zero;
-		this._activeWeapon.localRotation = new Quaternion();
+		this._activeWeapon.localRotation = Quaternion.identity;
 	}
 
 	void WeaponDeactivatedEventHandler (WeaponDeactivatedEventArgs e)

@@ -144,6 +144,7 @@ namespace Game.Tests
             Piece<GravityAnomaly>(new Vector3(-8, 5, 0), Vector3.one * 4, "CfgAffectedLayers", (LayerMask)1,
                 "CfgDragInsideZone", 2f, "CfgGravityVectorInsideZone", new Vector3(0, 5, 0), "CfgInsideZoneEffect", Effect());
             var body = Body(new Vector3(-8, 4, 0));
+            body.gameObject.AddComponent<SphereCollider>().radius = 0.2f;
 
             Player.RunSeconds(0.5f);
             Assert.False(body.useGravity);
@@ -157,7 +158,7 @@ namespace Game.Tests
             Player.RunFrames(1);
             Assert.True(body.useGravity);
             Assert.Equal(0, body.drag);
-            Assert.False(glow.GetComponent<ParticleSystem>().isPlaying);
+            Assert.DoesNotContain(Object.FindObjectsOfType<ParticleSystem>(), p => p.isPlaying);
         }
 
         [Fact]

@@ -46,6 +46,21 @@ namespace Game.Tests
             Near(CharacterPosition + new Vector3(0, 2, -15), CameraPosition);
         }
 
+        [Fact]
+        public void SpawnNewPlayer_ReplacesTheOld_WhichGetsNoMoreForceRequests()
+        {
+            Level();
+            var old = Character.CharacterRigidbody;
+            Game.SpawnNewPlayerCharacter(new Vector3(-3, 1, 0));
+            Player.RunFrames(1);
+            old.velocity = Vector3.zero;
+
+            Get<ICommunication>(Game, "_communication").BroadcastEvent("AddForceToPlayerCharacter",
+                new AddForceEventArgs(Vector3.right * 5, ForceMode.VelocityChange));
+            Assert.Equal(Vector3.zero, old.velocity);
+            Assert.Equal(5, Velocity.x, 3);
+        }
+
         // A killed player comes back at the origin after RespawnDelay, then at the touched checkpoint 2 up.
         [Fact]
         public void Respawn_AfterKill_PutsPlayerAtOriginThenAtActiveCheckpoint()
@@ -180,14 +195,14 @@ namespace Game.Tests
             Assert.True(Character.CharacterGameObject.activeInHierarchy);
         }
 
-        // Depletion is raised on every death, but the dead player is out of reach of a zone that hurts every step.
+        // Depletion is raised on every death, but the dead player is out of reach of a zone that keeps hurting while inside.
         [Fact]
         public void Depletion_RaisedOnEachDeath_ButDeadPlayerIsKilledOnce()
         {
             Level();
             var zone = new GameObject("Zone", typeof(BoxCollider));
             zone.transform.position = new Vector3(-5, 1, 0);
-            Scenes.Set(zone.AddComponent<DamageZone>(), "CfgDamage", 40);
+            LevelTests.With(zone.AddComponent<DamageZone>(), "CfgDamage", 40, "AffectedLayers", (LayerMask)(1 << Scenes.PlayerLayer));
             var depleted = 0;
             var kills = 0;
             Character.CharacterHealthProperty.LifepointsDepleted += (sender, args) => depleted++;

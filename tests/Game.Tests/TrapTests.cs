@@ -21,19 +21,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DamageZone_HitsOnEntry_ThenOnEveryPhysicsStep()
+        public void DamageZone_HitsOnEntry_ThenAgainAfterEachCooldownWhileInside()
         {
             Level();
-            Piece<DamageZone>(new Vector3(-5, 1.5f, 0), Vector3.one, "AffectedLayers", PlayerOnly, "CfgDamage", 5);
+            Piece<DamageZone>(new Vector3(-5, 1.5f, 0), Vector3.one, "AffectedLayers", PlayerOnly, "CfgDamage", 5,
+                "CfgCooldown", 0.5f);
 
             Character.CharacterTransform.position = new Vector3(-5, 1, 0);
             Player.RunFrames(1);
             Assert.Equal(95, Health);
-            Player.RunFrames(2);
-            Assert.Equal(85, Health);
+            Player.RunSeconds(0.45f);
+            Assert.Equal(95, Health);
+            Player.RunSeconds(0.1f);
+            Assert.Equal(90, Health);
             MoveTo(0);
-            Player.RunFrames(5);
-            Assert.Equal(85, Health);
+            Player.RunSeconds(1);
+            Assert.Equal(90, Health);
         }
 
         [Fact]

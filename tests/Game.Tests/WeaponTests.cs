@@ -82,6 +82,12 @@ namespace Game.Tests
             var card = new GameObject("Card").AddComponent<WeaponGUICard>();
             card.WeaponName = "Thompson";
             card.GhostSprite = Scenes.Child(card.gameObject, "Ghost").transform;
+            var gone = new GameObject("Gone").AddComponent<WeaponGUICard>();
+            gone.WeaponName = "GrenadeLauncher";
+            gone.GhostSprite = gone.transform;
+            var goneSprite = gone.GetComponent<UIFilledSprite>();
+            Player.RunFrames(1);
+            Object.Destroy(gone.gameObject);
             var thompson = Object.FindObjectOfType<Thompson>();
             PickUp<Thompson>();
             PickUp<GrapplingHook>();
@@ -90,6 +96,7 @@ namespace Game.Tests
             Player.RunSeconds(0.6f);
             Assert.Equal("Thompson\nAmmo: 30", Hud);
             Assert.Equal(1.2f, card.transform.localScale.x, 2);
+            Assert.Equal(0, goneSprite.fillAmount);
             Assert.Same(Character.CharacterTransform, thompson.transform.parent.parent);
             Assert.NotNull(thompson.transform.parent.GetComponent<WeaponRotationPoint>());
 
@@ -330,6 +337,54 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GrapplingHook_ReleasedByJump_FiresAgainWithOneLengthTimer()
+        {
+            Level();
+            PickUp<GrapplingHook>();
+            StandAt(0);
+            Tap("Fire1");
+            Player.RunSeconds(0.3f);
+            Tap("Jump");
+            Player.RunSeconds(1);
+            StandAt(0);
+            Tap("Fire1");
+            Player.RunSeconds(0.3f);
+            int links = RopeLine.positionCount;
+
+            Input.SetAxis("Vertical", 1);
+            Player.RunSeconds(0.3f);
+            Assert.Equal(links - 3, RopeLine.positionCount);
+        }
+
+        [Fact]
+        public void GrapplingHook_FiredAgainWhileAHookFlies_TiesOneRopePerHook()
+        {
+            Level();
+            PickUp<GrapplingHook>();
+            StandAt(0);
+            Press("Fire1");
+            Player.RunFrames(1);
+            Press("Fire1");
+            Player.RunFrames(3);
+            Press("Fire1");
+            Player.RunSeconds(0.3f);
+            Assert.Equal(2, Object.FindObjectsOfType<Rope>().Length);
+        }
+
+        [Fact]
+        public void Rope_InitializedAgain_StaysInUseWithItsNewLinks()
+        {
+            Level();
+            var prefab = Scenes.RopePrefab();
+            var rope = (Rope)PrefabCache.PrefabCache.Instance.Instantiate(prefab);
+            rope.Initialize(new Vector3(-5, 6, 0), new Vector3(-5, 4, 0));
+            rope.Initialize(new Vector3(-5, 6, 0), new Vector3(-5, 5, 0));
+            Assert.True(rope.gameObject.activeSelf);
+            Assert.Equal(3, rope.Count());
+            Assert.NotSame(rope, PrefabCache.PrefabCache.Instance.Instantiate(prefab));
+        }
+
+        [Fact]
         public void LevelGeometryRope_HangsAttachedBodyFromItsPosition()
         {
             Level();
@@ -364,6 +419,9 @@ namespace Game.Tests
             Game.SelectPreviousWeapon();
             Assert.Same(thompson, Game.ActiveWeapon);
             Assert.Throws<ArgumentException>(() => Game.SelectWeapon("Shotgun"));
+            Game.SelectWeapon(Object.FindObjectOfType<GrenadeLauncherItem>());
+            Assert.Same(thompson, Game.ActiveWeapon);
+            Assert.True(((Component)thompson).gameObject.activeSelf);
             Tap("FireGrapplingHook");
             Assert.Same(thompson, Game.ActiveWeapon);
             Assert.Equal(30, thompson.Ammo);
@@ -396,10 +454,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Thompson_RepressDuringRecovery_ResumesAutoFireOneDelayLater()
+        public void Thompson_RepressDuringRecovery_ResumesAutoFireOneDelayLater_ReleaseAfterModeCycleStops()
         {
             Level();
             var thompson = Object.FindObjectOfType<Thompson>();
+            Scenes.Set(thompson, "CfgFireingModes", new[] { WeaponFireingMode.AutoFire, WeaponFireingMode.SingleFire });
             PickUp<Thompson>();
             Input.SetButton("Fire1", true);
             Player.RunFrames(1);
@@ -409,6 +468,11 @@ namespace Game.Tests
             Player.RunFrames(5);
             Assert.Equal(29, thompson.Ammo);
             Player.RunFrames(1);
+            Assert.Equal(28, thompson.Ammo);
+
+            thompson.CycleFireingMode();
+            Input.SetButton("Fire1", false);
+            Player.RunSeconds(0.5f);
             Assert.Equal(28, thompson.Ammo);
         }
 

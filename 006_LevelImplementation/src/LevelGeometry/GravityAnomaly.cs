@@ -36,8 +36,13 @@ namespace Level.Implementation.LevelGeometry
 
         private void AddRigidbodyToZone(Rigidbody rb)
         {
-            // Add throws if the body is already present, such as when a second collider of the
-            // same body enters.
+            // A body already inside, such as when a second collider of the same body enters, is
+            // kept as it is and gets no second effect.
+            if (_rigidbodiesInsideTheZone.ContainsKey(rb))
+            {
+                return;
+            }
+
             _rigidbodiesInsideTheZone.Add(rb,
                                           new RigidbodyInsideZoneInformation((PrefabCache.PrefabCache.Instance.Instantiate(CfgInsideZoneEffect,
                                                                                                                                     rb.transform.position) as

@@ -21,12 +21,12 @@ namespace Level.Implementation.Traps
         }
 
         /// <summary>
-        /// Runs on every physics step while inside, bypassing the ready flag, delay and cooldown,
-        /// so damage is applied per step on top of the entry hit.
+        /// Runs on every physics step while inside and strikes again, like an entry, each time the
+        /// trap is ready, so the layers, delay and cooldown hold for staying as well.
         /// </summary>
         private void OnTriggerStay(Collider c)
         {
-            TriggerTrapEffects(c.gameObject);
+            OnTriggerEnter(c);
         }
     }
 }

@@ -19,6 +19,7 @@ namespace CharacterLogic.Implementation.Characters
 		{
 			CharacterKilled += OnCharacterKilled;
 			CharacterRespawned += OnCharacterRespawned;
+			CharacterInstanceDestroyed += OnCharacterInstanceDestroyed;
 
 			if (CharacterLogicUseCase.CommunicationComponent == null)
 			{
@@ -35,6 +36,16 @@ namespace CharacterLogic.Implementation.Characters
 		private void OnAddForceToPlayerCharacter(AddForceEventArgs args)
 		{
 			this.GetComponent<Rigidbody>().AddForce(args.ForceVector, args.ForceMode);
+		}
+
+		/// <summary>
+		/// Releases the bus subscription made in Initialize, so a destroyed player gets no force
+		/// requests.
+		/// </summary>
+		private void OnCharacterInstanceDestroyed(object sender, CharacterInstanceDestroyedEventHandlerArgs args)
+		{
+			CharacterLogicUseCase.CommunicationComponent.UnSubscribeFromEvent<AddForceEventArgs>(
+				"AddForceToPlayerCharacter", OnAddForceToPlayerCharacter);
 		}
 
 		/// <summary>

@@ -303,9 +303,13 @@ namespace ItemLogic.Implementation.Controls
                 return;
             }
 
-            // A weapon that is not in the list gives index -1, and the indexer below then throws
-            // after the weapon has already been told to select itself.
+            // A weapon that is not in the list gives index -1 and is not selected.
             _indexOfSelectedWeapon = WeaponsInInventory.IndexOf(weapon);
+            if (_indexOfSelectedWeapon < 0)
+            {
+                return;
+            }
+
             weapon.SelectWeapon();
             // The selection is taken from the list rather than the argument, so the stored weapon
             // always matches the index.

@@ -19,7 +19,7 @@ namespace Level.Implementation.Traps.Base
 
         private bool _trapReady = true;
 
-        private void OnTriggerEnter(Collider col)
+        protected void OnTriggerEnter(Collider col)
         {
             // Layer test: the mask is unchanged by OR-ing in the collider's layer bit only when
             // that bit is already set, so only listed layers arm the trap.

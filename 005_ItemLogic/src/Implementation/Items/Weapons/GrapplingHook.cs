@@ -72,10 +72,13 @@ namespace ItemLogic.Implementation.Items.Weapons
         protected override void FireProjectile()
         {
             base.FireProjectile();
-            // Subscribes to every active projectile, including older ones; each handler
-            // unsubscribes itself on impact or death.
+            // Subscribes to every active projectile once: an older one already subscribed is
+            // unsubscribed first. Each handler unsubscribes itself on impact or death.
             foreach (var active in ActiveProjectiles)
+            {
+                active.Impact -= ProjectileOnImpact;
                 active.Impact += ProjectileOnImpact;
+            }
         }
 
         protected override void OnCharacterKilled(CharacterKilledEventArgs args)
@@ -97,11 +100,13 @@ namespace ItemLogic.Implementation.Items.Weapons
         }
 
         /// <summary>
-        /// Safe to call with no ropes; it also resets the toggle so the next BeginFire fires again.
+        /// Safe to call with no ropes; it also resets the toggle and stops the length timer, so the
+        /// next BeginFire fires again and starts a single timer.
         /// </summary>
         private void DestroyRopes()
         {
             _ropeActive = false;
+            CancelInvoke ("UpdateRopeLength");
             foreach (var rope in _activeRopes)
                 rope.DestroyRope();
             _activeRopes.Clear();

@@ -172,12 +172,9 @@ namespace ItemLogic.Implementation.Items.Weapons.Base
         /// </summary>
         protected void CancelAutoFire()
         {
-            // Only auto fire schedules repeating FireProjectile calls, so other modes have nothing
-            // to cancel.
-            if (this.Mode == WeaponFireingMode.AutoFire)
-            {
-                this.CancelInvoke("FireProjectile");
-            }
+            // Cancelled whatever the current mode, as the mode may have been cycled while auto
+            // fire was running.
+            this.CancelInvoke("FireProjectile");
         }
 
         /// <summary>
@@ -614,10 +611,10 @@ namespace ItemLogic.Implementation.Items.Weapons.Base
                     this.InvokeRepeating("FireProjectile", this.CfgDelayBetweenShots, this.CfgDelayBetweenShots);
                 }
             }
-            else if (this.Mode == WeaponFireingMode.AutoFire && weaponArgs.State == FireingState.EndFire)
+            else if (weaponArgs.State == FireingState.EndFire)
             {
-                // Releasing the trigger stops the repeats; in single fire the release does
-                // nothing.
+                // Releasing the trigger stops the repeats, also when the mode was cycled to
+                // single fire meanwhile.
                 this.CancelAutoFire();
             }
         }

@@ -253,9 +253,10 @@ namespace ItemLogic.Implementation.Items.Weapons.Physics
             // the rope can end short of EndPoint; the first link comes on top of this count.
             int numberOfLinks = (int)(Vector3.Distance(this.StartingPoint, this.EndPoint) / this.CfgRopeLinkPrefab.LinkLength);
 
+            // Only the old links go back to the cache; the rope itself stays in use.
             if(this.firstLink)
             {
-                this.DestroyRope();
+                this.firstLink.DestroyLink();
             }
 
             //We want to know the rotation towards the next point

@@ -310,6 +310,8 @@ namespace ItemLogic.Implementation.Items.Weapons.Physics
         /// <param name="args"> Event arguments </param>
         private void NextLinkOnLinkDestroyed(object sender, LinkDestroyedEventHandlerArgs args)
 	    {
+	        // The destroyed link goes back to the cache, so this handler leaves it.
+	        ((RopeLink)sender).LinkDestroyed -= this.NextLinkOnLinkDestroyed;
 	        this.NextLink = null;
 	    }
 
