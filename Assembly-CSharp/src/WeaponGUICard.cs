@@ -157,7 +157,7 @@ public class WeaponGUICard : MonoBehaviour
 		
 		// Zero ammo is handled apart, which also keeps the division off a maxAmmo of zero.
 		if(weapon.Ammo != 0)
-			sprite.fillAmount = (float)weapon.Ammo / (float)maxAmmo;
+			sprite.fillAmount = (float)weapon.Ammo / maxAmmo;
 		else
 			sprite.fillAmount = 0;
 	}

@@ -1,6 +1,5 @@
 using Facade.Implementation;
 using Inventory.ItemTypes;
-using ItemLogic.Interface.Controls.Weapons;
 using UnityEngine;
 
 /// <summary>
@@ -15,7 +14,7 @@ public class WeaponHUD : MonoBehaviour {
 	}
 
 	private void Update() {
-		IWeapon weapon = ((IWeaponControls)Facade.Implementation.Facade.Instance).ActiveWeapon;
+		IWeapon weapon = Facade.Implementation.Facade.Instance.ActiveWeapon;
 
 		// Nothing equipped leaves the label showing whatever text it last had.
 		if (weapon == null) return;

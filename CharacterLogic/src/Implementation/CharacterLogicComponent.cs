@@ -136,12 +136,11 @@ namespace CharacterLogic.Implementation
                 Object.Destroy(PlayerCharacterInstance.CharacterGameObject);
             }
 
-            // The prefab root is cast to Component; Single() throws unless exactly one
-            // MonoBehaviour on it implements ICharacter.
+            // Single() throws unless exactly one MonoBehaviour on the spawned root implements
+            // ICharacter.
             PlayerCharacterInstance = (from characterScript in
-                                           ((Component)
                                             MonoHelper.Instance.InstantiateObject(PlayerCharacterPrefab,
-                                                                                  position)).GetComponents
+                                                                                  position).GetComponents
                                                <MonoBehaviour>()
                                        where characterScript is ICharacter
                                        select characterScript).OfType<ICharacter>().Single();

@@ -1,6 +1,5 @@
 using CharacterLogic.Interface;
 using CharacterLogic.Interface.Args;
-using Communication.Implementation;
 using Communication.Implementation.Communication;
 using Communication.Interface;
 using ProjectileLogic.Interface;
@@ -30,7 +29,7 @@ namespace ProjectileLogic.Implementation
             
             // PlayerCharacterInstance stays null until the first "PlayerCharacterRespawned" event
             // arrives, so anything reading it before then gets null.
-            CommunicationComponent.SubscribeToEvent<CharacterRespawnedEventArgs>("PlayerCharacterRespawned",new EventListener<CharacterRespawnedEventArgs>(OnCharacterRespawned));
+            CommunicationComponent.SubscribeToEvent<CharacterRespawnedEventArgs>("PlayerCharacterRespawned",OnCharacterRespawned);
         }
 
         public static ICommunication CommunicationComponent { get; private set; }

@@ -72,7 +72,7 @@ namespace Utilities.Implementation
 
             // The nearest hit being the body's own collider means nothing was crossed before it.
             if (distance > 0f &&
-                Physics.Raycast(_lastPosition, movement / distance, out hit, distance, (int)CfgLayerMask) &&
+                Physics.Raycast(_lastPosition, movement / distance, out hit, distance, CfgLayerMask) &&
                 !hit.collider.isTrigger &&
                 hit.rigidbody != Body)
             {

@@ -111,7 +111,7 @@ namespace AILogic.Implementation.Flying
                 directionToTargetVector,
                 out possibleCollision,
                 distance,
-                (int) CfgCollisionCheckLayers))
+                CfgCollisionCheckLayers))
             {
                 return true;
             }
@@ -137,7 +137,7 @@ namespace AILogic.Implementation.Flying
                         direction,
                         out collisionHit,
                         CfgCollisionCheckDistance,
-                        (int) CfgCollisionCheckLayers);
+                        CfgCollisionCheckLayers);
 
                 // A missed cast leaves collisionHit with no collider, which clears that
                 // direction's stale entry.

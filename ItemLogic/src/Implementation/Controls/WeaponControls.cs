@@ -328,7 +328,7 @@ namespace ItemLogic.Implementation.Controls
             if (_currentlySelectedWeapon as UnityEngine.Object)
             {
                 //if the player has a weapon, use it
-                _currentlySelectedWeapon.UseItem((IItemUsageArgs)e);
+                _currentlySelectedWeapon.UseItem(e);
             }
         }
 

@@ -49,7 +49,7 @@ namespace Level.Implementation.LevelGeometry
 
 
             // Needs a matching layer, a linked portal and a rigidbody on the entering collider.
-            if (((int) CfgAffectedLayers & (1 << col.gameObject.layer)) > 0 && CfgCorrespondingPortal &&
+            if ((CfgAffectedLayers & (1 << col.gameObject.layer)) > 0 && CfgCorrespondingPortal &&
                 col.GetComponent<Rigidbody>())
             {
                 // disallow teleportation for Effects or other non solids

@@ -84,7 +84,7 @@ namespace ItemLogic.Implementation.Items.Weapons.Base
                         fireDirection,
                         out hit,
                         this.CfgWeaponRange,
-                        (int)this.CfgConsideredLayers))
+                        this.CfgConsideredLayers))
                 {
                     var projectile =
                         PrefabCache.Instance.Instantiate(
