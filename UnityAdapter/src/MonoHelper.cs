@@ -18,10 +18,7 @@ namespace UnityAdapter
                 // another holder gets created then.
                 if (!instance)
                 {
-                    GameObject singletonHolderGameObject;
-
-                    singletonHolderGameObject = new GameObject(nameof(MonoHelper));
-                    instance = singletonHolderGameObject.AddComponent<MonoHelper>();
+                    instance = new GameObject(nameof(MonoHelper)).AddComponent<MonoHelper>();
                 }
 
                 return instance;

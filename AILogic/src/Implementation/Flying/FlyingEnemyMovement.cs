@@ -86,9 +86,7 @@ namespace AILogic.Implementation.Flying
 
             foreach (var hit in raycastHits)
             {
-                var raycastHit = hit.Value;
-
-                if (raycastHit.collider)
+                if (hit.Value.collider)
                     avoidanceVector += -hit.Key*Mathf.Clamp(CfgMaxAvoidanceForce/hit.Value.distance, 0, CfgMaxAvoidanceForce);
             }
 

@@ -91,9 +91,7 @@ namespace ProjectileLogic.Implementation.Projectiles.Utility
             // Linear drop from maximumShake at the centre to 0 at maximumDistance. A radius of 0
             // divides by zero.
             float coefficient = -maximumShake/maximumDistance;
-            float shake = coefficient*distance + maximumShake;
-
-            return shake;
+            return coefficient*distance + maximumShake;
         }
 
         private static int GetExplosionDamageAtPosition(int maximumDamage, float maximumDistance, float distance)
@@ -124,9 +122,7 @@ namespace ProjectileLogic.Implementation.Projectiles.Utility
                 return 0;
 
             float coefficient = -maximumForce/maximumDistance;
-            float force = coefficient*distance + maximumForce;
-
-            return force;
+            return coefficient*distance + maximumForce;
         }
     }
 }
