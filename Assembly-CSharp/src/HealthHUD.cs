@@ -25,11 +25,11 @@ public class HealthHUD : MonoBehaviour
 		float maxHealth = playerCharacter.CharacterHealthProperty.MaxHealth;
 		
 		// For example 25 of 100 health gives 0.25, below 30 / 100, so the bar is drawn red.
-		float lifePercent = currentHealth/maxHealth;
+		float lifeFraction = currentHealth/maxHealth;
 		
-		filledSprite.fillAmount = lifePercent;
+		filledSprite.fillAmount = lifeFraction;
 		
-		if(lifePercent < HealthWarningUnderLifePercent / 100)
+		if(lifeFraction < HealthWarningUnderLifePercent / 100)
 		{
 			filledSprite.color = Color.red;
 		}	

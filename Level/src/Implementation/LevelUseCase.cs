@@ -11,13 +11,13 @@ namespace Level.Implementation
 	{
 		private readonly ApplicationCoreConfig _config;
 
-		internal LevelUseCase(IInventory inventory, ICommunication communication, ICharacterLogic characterLogic, IControls contols, ApplicationCoreConfig config)
+		internal LevelUseCase(IInventory inventory, ICommunication communication, ICharacterLogic characterLogic, IControls controls, ApplicationCoreConfig config)
 		{
 			_config = config;
 			InventoryComponent = inventory;
 			CommunicationComponent = communication;
 			CharacterLogicComponent = characterLogic;
-			ControlsComponent = contols;
+			ControlsComponent = controls;
 			// Every new instance replaces Instance, which the level scripts use as their single
 			// access point.
 			Instance = this;

@@ -53,14 +53,14 @@ namespace AILogic.Implementation.Flying
         /// </summary>
         private void SpawnNewMechanoCoptor()
         {
-            var newCoptor =
+            var newCoptorHealth =
                 PrefabCache.PrefabCache.Instance
                 .Instantiate(CfgMechanoCoptorPrefab, transform.position)
                 .GetComponent<HealthProperty>();
 
             _activeMechanoCoptors++;
 
-            newCoptor.LifepointsDepleted += OnCoptorLifepointsDepleted;
+            newCoptorHealth.LifepointsDepleted += OnCoptorLifepointsDepleted;
         }
 
         private void SpawningUpdate()

@@ -49,7 +49,7 @@ namespace Level.Implementation.LevelGeometry
             }
         }
 
-        private void AnotherSpawnActivatedEvenHandler(SpawnActivatedEventArgs args)
+        private void AnotherSpawnActivatedEventHandler(SpawnActivatedEventArgs args)
         {
             // The sender also gets its own event and must ignore it.
             if (args.ActivatedSpawnPoint != this)
@@ -109,7 +109,7 @@ namespace Level.Implementation.LevelGeometry
             LevelUseCase.Instance.CharacterLogicComponent.PlayerCharacterInstance.CharacterKilled += InstanceOnCharacterKilled;
 
             LevelUseCase.Instance.CommunicationComponent.
-                SubscribeToEvent<SpawnActivatedEventArgs>("SpawnActivated", AnotherSpawnActivatedEvenHandler);
+                SubscribeToEvent<SpawnActivatedEventArgs>("SpawnActivated", AnotherSpawnActivatedEventHandler);
         }
     }
 }

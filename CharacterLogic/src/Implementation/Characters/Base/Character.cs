@@ -461,8 +461,7 @@ namespace CharacterLogic.Implementation.Characters.Base
                 return;
             }
 
-            // Local copy that hides the TempVelocity field.
-            var TempVelocity = ThisRigidbody.velocity;
+            var velocity = ThisRigidbody.velocity;
 
             switch (WantedJumpBehaviour)
             {
@@ -472,14 +471,14 @@ namespace CharacterLogic.Implementation.Characters.Base
 
                 case JumpStatus.NormalJump:
                     Grounded = false;
-                    TempVelocity.y = CfgJumpVelocity;
-                    ThisRigidbody.velocity = TempVelocity;
+                    velocity.y = CfgJumpVelocity;
+                    ThisRigidbody.velocity = velocity;
                     break;
 
                 case JumpStatus.DoubleJump:
                     Grounded = false;
-                    TempVelocity.y = CfgJumpVelocity;
-                    ThisRigidbody.velocity = TempVelocity;
+                    velocity.y = CfgJumpVelocity;
+                    ThisRigidbody.velocity = velocity;
                     break;
 
                 case JumpStatus.Walljump:

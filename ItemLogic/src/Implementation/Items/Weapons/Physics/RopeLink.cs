@@ -265,13 +265,12 @@ namespace ItemLogic.Implementation.Items.Weapons.Physics
         /// <returns> Links </returns>
         IEnumerator<RopeLink> IEnumerable<RopeLink>.GetEnumerator()
         {
-            RopeLink firstLink = this;
-            // This uses Unity's truth test, so a destroyed link also ends the walk, unlike the
-            // non-generic enumerator above.
-            while (firstLink)
+            RopeLink currentLink = this;
+            // This uses Unity's truth test, so a destroyed link also ends the walk.
+            while (currentLink)
             {
-                yield return firstLink;
-                firstLink = firstLink.NextLink;
+                yield return currentLink;
+                currentLink = currentLink.NextLink;
             }
         }
         
