@@ -179,7 +179,7 @@ public class PlayerControls : MonoBehaviour
 		}
 		
 		//Fire primary weapon left mousebutton
-		if((CnControls.CnInputManager.GetButtonDown("Fire1") || GetDigitalAxisInputDown("ControllerFiringAxis")))
+		if(CnControls.CnInputManager.GetButtonDown("Fire1") || GetDigitalAxisInputDown("ControllerFiringAxis"))
 		{			
 			Facade.Implementation.Facade.Instance.UseCurrentWeapon (_defaultWeaponUsageArgsBeginToFire);
 		}

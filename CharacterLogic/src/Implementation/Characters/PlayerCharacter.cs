@@ -7,7 +7,6 @@ using ZeroTypes.EventArguments;
 
 namespace CharacterLogic.Implementation.Characters
 {
-	[SerializeField]
 	[RequireComponent(typeof(HealthProperty))]
 	public class PlayerCharacter : Character
 	{

@@ -13,7 +13,6 @@ namespace CharacterLogic.Implementation.Characters.Base
     [RequireComponent(typeof (Rigidbody))]
     [RequireComponent(typeof (AudioSource))]
     [RequireComponent(typeof (CapsuleCollider))]
-	[SerializeField]
 	[RequireComponent(typeof(HealthProperty))]
     public abstract class Character : MonoBehaviour, ICharacter
     {
@@ -277,12 +276,12 @@ namespace CharacterLogic.Implementation.Characters.Base
         /// </summary>
         protected int GetCurrentWantedMovementDirectionX()
         {
-            if ((Math.Abs(CurrentWantedMovementDirection.x - (1.0f)) < 0.01))
+            if (Math.Abs(CurrentWantedMovementDirection.x - 1.0f) < 0.01)
             {
                 return 1;
             }
 
-            if ((Math.Abs(CurrentWantedMovementDirection.x - (-1.0f)) < 0.01))
+            if (Math.Abs(CurrentWantedMovementDirection.x - (-1.0f)) < 0.01)
             {
                 return -1;
             }
@@ -485,7 +484,7 @@ namespace CharacterLogic.Implementation.Characters.Base
                     Grounded = false;
                     // Pushes up and away from the wall: normal (1,0,0) with velocity 10 gives
                     // (10,10,0).
-                    ThisRigidbody.velocity = (Vector3.up + AdjacentObjectHitInfo.normal)*(CfgJumpVelocity);
+                    ThisRigidbody.velocity = (Vector3.up + AdjacentObjectHitInfo.normal)*CfgJumpVelocity;
                     break;
             }
 
@@ -497,7 +496,7 @@ namespace CharacterLogic.Implementation.Characters.Base
                 {
                     PlayWalkSound();
 
-                    ThisRigidbody.AddForce(Vector3.right*(CurrentWantedMovementDirection.x)*HorizontalSpeed,
+                    ThisRigidbody.AddForce(Vector3.right*CurrentWantedMovementDirection.x*HorizontalSpeed,
                                            ForceMode.VelocityChange);
                 }
                 else
@@ -534,7 +533,7 @@ namespace CharacterLogic.Implementation.Characters.Base
                     if ((Mathf.Abs(ThisRigidbody.velocity.x) < MaxAirSpeedThroughAirControl) ||
                         ((wantedMoveDirection != 0) && (wantedMoveDirection != moveDirectionX)))
                     {
-                        ThisRigidbody.AddForce(Vector3.right*(CurrentWantedMovementDirection.x)*HorizontalSpeed*AirControl,
+                        ThisRigidbody.AddForce(Vector3.right*CurrentWantedMovementDirection.x*HorizontalSpeed*AirControl,
                                                ForceMode.Impulse);
                     }
                 }
