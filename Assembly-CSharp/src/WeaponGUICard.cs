@@ -70,8 +70,8 @@ public class WeaponGUICard : MonoBehaviour
 			AnimateScale(weaponSelectedScale, weaponSelectedScaleGhost);
 			AnimatePosition(weaponSelectedPosition, weaponSelectedPositionGhost);
 		
-			// Ammo is polled each frame only while the card is selected; a weapon with no ammo
-			// shows a full bar.
+			// Ammo is polled each frame only while the card is selected; a weapon that needs no
+			// ammo shows a full bar.
 			if(weaponRequiresAmmo)
 			{
 				updateAmmo = true;

@@ -116,7 +116,8 @@ namespace PrefabCache
             List<ReusablePrefab> free;
             if (!_freeInstances.TryGetValue(prefab, out free))
             {
-                // A prefab not seen before: a good moment to forget what earlier scenes left.
+                // No instance of this prefab freed yet: a good moment to forget what earlier scenes
+                // left.
                 RemoveDestroyed();
                 return null;
             }

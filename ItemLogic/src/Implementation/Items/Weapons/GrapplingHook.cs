@@ -28,8 +28,8 @@ namespace ItemLogic.Implementation.Items.Weapons
         /// </summary>
         private bool _ropeActive;
         /// <summary>
-        /// Written every frame by Update and consumed at most once per 0.1 s tick by
-        /// UpdateRopeLength, then reset.
+        /// Set by Update on a nearly full Vertical deflection and consumed at most once per 0.1 s
+        /// tick by UpdateRopeLength, then reset.
         /// </summary>
         private RopeStatus _wantedRopeUpdateStatus = RopeStatus.DoNothing;
 

@@ -34,7 +34,7 @@ namespace Level.Implementation.Traps.ObjectSpawnerTrapObjects
 
 
             // Shake falls off as CfgCameraShake / 1.5^distance: with defaults, 2 at distance 0,
-            // about 0.2 at 5, about 0.035 at 10.
+            // about 0.26 at 5, about 0.035 at 10.
             if (distance <= CfgMaxDistanceToPlayerForCameraToShake)
             {
                 LevelUseCase.Instance.ControlsComponent.ShakeCamera(

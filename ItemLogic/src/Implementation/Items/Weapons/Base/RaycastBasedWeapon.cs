@@ -66,7 +66,7 @@ namespace ItemLogic.Implementation.Items.Weapons.Base
             for (int i = 0; i < this.CfgAmountOfProjectilesPerShot; i++)
             {
                 // Fires along local -forward with a per-axis random offset that is not normalised.
-                // A spread of (0.1,0.1,0) tilts the ray by up to about 8 degrees on each axis.
+                // A spread of (0.1,0.1,0) tilts the ray by up to about 6 degrees on each axis.
                 Vector3 fireDirection =
                     this.transform.TransformDirection(
                         -Vector3.forward +

@@ -381,12 +381,12 @@ namespace ItemLogic.Implementation.Items.Weapons.Base
 
             // Weapons with two  modes, automatic and single fire, are configured to start with the single fire mode
             this._currentFireMode = this.CfgFireingModes[0];
-            // CfgFireingModes must hold at least one entry, or this throws on an empty array.
+            // CfgFireingModes must hold at least one entry, or the line above throws.
             this._currentFireModeIndex = 0;
 
             this.WeaponReadyToFire = true;
 
-            // These subscriptions are never removed in the code shown.
+            // These subscriptions are never removed.
             ItemLogicUseCase.CommunicationComponent.SubscribeToEvent<CharacterRespawnedEventArgs>("PlayerCharacterRespawned", this.OnCharacterRespawned);
             ItemLogicUseCase.CommunicationComponent.SubscribeToEvent<CharacterKilledEventArgs>("PlayerCharacterKilled", this.OnCharacterKilled);
 
